@@ -78,7 +78,7 @@ public sealed class EpisodeDto
     public string Name { get; set; } = "";
 }
 
-public sealed class TmdbErrorDto
+internal sealed class TmdbErrorDto
 {
     public string? StatusMessage { get; set; }
 }
