@@ -27,10 +27,10 @@ var api = app.MapGroup("/3").AddEndpointFilter(async (context, next) =>
         : await next(context));
 
 api.MapGet("/trending/{type}/{window}", (string type, int? page) =>
-    Page(data.Titles.Where(t => !t.Adult && (t.MediaType == type || (type == "all" && t.MediaType != "person")))
+    Page(data.Titles.Where(t => !t.Adult && t.MediaType == type)
         .OrderByDescending(t => t.Popularity), page));
 
-api.MapGet("/discover/{type}", (string type, HttpRequest request) =>
+api.MapGet("/discover/{type}", (string type, int? page, HttpRequest request) =>
 {
     var q = request.Query;
     var genres = q["with_genres"].ToString().Split(',', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
@@ -50,8 +50,7 @@ api.MapGet("/discover/{type}", (string type, HttpRequest request) =>
         "first_air_date" => t => t.FirstAirDate,
         _ => t => t.Popularity,
     };
-    var sorted = q["sort_by"].ToString().EndsWith(".asc") ? titles.OrderBy(key) : titles.OrderByDescending(key);
-    return Page(sorted, int.TryParse(q["page"], out var p) ? p : null);
+    return Page(titles.OrderByDescending(key), page);
 });
 
 api.MapGet("/search/{scope}", (string scope, string? query, int? page, bool? include_adult) =>
