@@ -19,6 +19,7 @@ namespace Grumpy_Movie_Browser
         private int _totalPages = 1;
         private bool _loading;
         private bool _suppress;
+        private System.Threading.CancellationTokenSource _reloadCts = new System.Threading.CancellationTokenSource();
         private readonly List<MediaItem> _items = new List<MediaItem>();
 
         private sealed class GenreItem
@@ -85,6 +86,8 @@ namespace Grumpy_Movie_Browser
 
         private async Task ReloadAsync()
         {
+            _reloadCts.Cancel();
+            _reloadCts = new System.Threading.CancellationTokenSource();
             _items.Clear();
             _page = 0;
             _totalPages = 1;
@@ -102,13 +105,14 @@ namespace Grumpy_Movie_Browser
             _loading = true;
             LoadMoreButton.IsEnabled = false;
             StatusText.Visibility = Visibility.Collapsed;
-            var token = System.Threading.CancellationToken.None;
+            var token = _reloadCts.Token;
             var includeAdult = AppServices.Settings.IncludeAdult;
             try
             {
                 var next = _page + 1;
                 var result = await AppServices.Media.DiscoverAsync(_mediaType, next, _sort, _genreId, includeAdult, token)
                     .ConfigureAwait(true);
+                if (token.IsCancellationRequested) return;
                 _page = result.Page;
                 _totalPages = result.TotalPages;
                 _items.AddRange(result.Items);
@@ -117,13 +121,17 @@ namespace Grumpy_Movie_Browser
             }
             catch (Exception ex)
             {
+                if (token.IsCancellationRequested) return;
                 StatusText.Text = ex.Message;
                 StatusText.Visibility = Visibility.Visible;
             }
             finally
             {
-                _loading = false;
-                LoadMoreButton.IsEnabled = _page < _totalPages;
+                if (!token.IsCancellationRequested)
+                {
+                    _loading = false;
+                    LoadMoreButton.IsEnabled = _page < _totalPages;
+                }
             }
         }
 

@@ -133,6 +133,7 @@ public sealed partial class TvDetailPage : Page
             }
         }
 
+        ProgressEntryModel? saved = (await AppServices.Progress.GetAllAsync(CancellationToken.None).ConfigureAwait(true)).FirstOrDefault(p => p.ItemKey == _summary.ItemKey);
         ProgressEntryModel entry = new()
         {
             ItemKey = _summary.ItemKey,
@@ -145,7 +146,7 @@ public sealed partial class TvDetailPage : Page
             LastEpisode = ev.Number,
             PositionSeconds = 0,
             DurationSeconds = 0,
-            WatchedEpisodes = "",
+            WatchedEpisodes = saved?.WatchedEpisodes ?? "",
             UpdatedAt = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()
         };
         await AppServices.Progress.UpsertAsync(entry, CancellationToken.None).ConfigureAwait(true);

@@ -55,6 +55,7 @@ public sealed partial class MovieDetailPage : Page
     private async void Watch_Click(object sender, RoutedEventArgs e)
     {
         if (_summary == null) return;
+        var saved = (await AppServices.Progress.GetAllAsync()).FirstOrDefault(p => p.ItemKey == _summary.ItemKey);
         var entry = new ProgressEntryModel
         {
             ItemKey = _summary.ItemKey,
@@ -63,9 +64,9 @@ public sealed partial class MovieDetailPage : Page
             Title = _summary.Title,
             PosterUrl = _summary.PosterUrl,
             BackdropUrl = _summary.BackdropUrl,
-            PositionSeconds = 0,
-            DurationSeconds = 0,
-            WatchedEpisodes = "",
+            PositionSeconds = saved?.PositionSeconds ?? 0,
+            DurationSeconds = saved?.DurationSeconds ?? 0,
+            WatchedEpisodes = saved?.WatchedEpisodes ?? "",
             UpdatedAt = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()
         };
         await AppServices.Progress.UpsertAsync(entry);
