@@ -3,6 +3,7 @@ using Windows.ApplicationModel;
 using Windows.ApplicationModel.Activation;
 using Windows.UI.Core;
 using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Navigation;
 
 namespace Grumpy_Movie_Browser
@@ -15,7 +16,7 @@ namespace Grumpy_Movie_Browser
             Suspending += OnSuspending;
         }
 
-        protected override void OnLaunched(Windows.ApplicationModel.Activation.LaunchActivatedEventArgs e)
+        protected override void OnLaunched(LaunchActivatedEventArgs e)
         {
             try
             {
@@ -26,14 +27,14 @@ namespace Grumpy_Movie_Browser
             {
             }
 
-            Windows.UI.Xaml.Controls.Frame rootFrame = Windows.UI.Xaml.Window.Current.Content as Windows.UI.Xaml.Controls.Frame;
+            Frame rootFrame = Window.Current.Content as Frame;
 
             if (rootFrame == null)
             {
-                rootFrame = new Windows.UI.Xaml.Controls.Frame();
+                rootFrame = new Frame();
                 rootFrame.NavigationFailed += OnNavigationFailed;
 
-                Windows.UI.Xaml.Window.Current.Content = rootFrame;
+                Window.Current.Content = rootFrame;
             }
 
             if (!e.PrelaunchActivated && rootFrame.Content == null)
@@ -41,14 +42,14 @@ namespace Grumpy_Movie_Browser
                 rootFrame.Navigate(typeof(MainPage), e.Arguments);
             }
 
-            Windows.UI.Core.SystemNavigationManager.GetForCurrentView().BackRequested += OnBackRequested;
+            SystemNavigationManager.GetForCurrentView().BackRequested += OnBackRequested;
 
-            Windows.UI.Xaml.Window.Current.Activate();
+            Window.Current.Activate();
         }
 
-        private void OnBackRequested(object sender, Windows.UI.Core.BackRequestedEventArgs e)
+        private void OnBackRequested(object sender, BackRequestedEventArgs e)
         {
-            if (!(Windows.UI.Xaml.Window.Current.Content is Windows.UI.Xaml.Controls.Frame rootFrame)
+            if (!(Window.Current.Content is Frame rootFrame)
                 || !(rootFrame.Content is MainPage main))
             {
                 return;
@@ -63,12 +64,12 @@ namespace Grumpy_Movie_Browser
             e.Handled = true;
         }
 
-        private void OnNavigationFailed(object sender, Windows.UI.Xaml.Navigation.NavigationFailedEventArgs e)
+        private void OnNavigationFailed(object sender, NavigationFailedEventArgs e)
         {
             throw new Exception("Failed to load page '" + e.SourcePageType.FullName + "'.");
         }
 
-        private void OnSuspending(object sender, Windows.ApplicationModel.SuspendingEventArgs e)
+        private void OnSuspending(object sender, SuspendingEventArgs e)
         {
             e.SuspendingOperation.GetDeferral().Complete();
         }
