@@ -81,13 +81,13 @@ public sealed partial class HomePage : Page
                 });
             }
 
-            async Task<List<MediaItem>?> Section(MediaType t, object ds, bool discover, SortOption sort = default)
+            async Task<List<MediaItem>?> Section(MediaType t, object window, bool discover, SortOption sort = default)
             {
                 try
                 {
                     return discover
                         ? (await AppServices.Media.DiscoverAsync(t, 1, sort, null, includeAdult, ct)).Items
-                        : (await AppServices.Media.TrendingAsync(t, ds is string w ? w : "week", 1, ct)).Items;
+                        : (await AppServices.Media.TrendingAsync(t, window is string w ? w : "week", 1, ct)).Items;
                 }
                 catch (Exception ex)
                 {
