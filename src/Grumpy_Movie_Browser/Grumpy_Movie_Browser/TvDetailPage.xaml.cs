@@ -46,12 +46,11 @@ public sealed partial class TvDetailPage : Page
             {
                 BackdropImage.Source = new BitmapImage(new Uri(_summary.BackdropUrl));
             }
-            String genres = string.Join(", ", _summary.Genres);
+            string genres = string.Join(", ", _summary.Genres);
             MetaBlock.Text = $"{_summary.Year} · {genres} · {_summary.Rating:0.0}★";
             OverviewBlock.Text = _summary.Overview ?? "";
 
-            bool inList = await AppServices.Watchlist.ContainsAsync(_summary.ItemKey, ct).ConfigureAwait(true);
-            _inList = inList;
+            _inList = await AppServices.Watchlist.ContainsAsync(_summary.ItemKey, ct).ConfigureAwait(true);
             WatchlistButton.Content = _inList ? "Remove from list" : "Add to list";
 
             List<SeasonSummaryDto> seasons = _detail.Seasons.OrderBy(s => s.SeasonNumber).ToList();
@@ -179,8 +178,7 @@ public sealed partial class TvDetailPage : Page
         {
             await AppServices.Watchlist.AddAsync(_summary, ct).ConfigureAwait(true);
         }
-        bool now = await AppServices.Watchlist.ContainsAsync(_summary.ItemKey, ct).ConfigureAwait(true);
-        _inList = now;
+        _inList = await AppServices.Watchlist.ContainsAsync(_summary.ItemKey, ct).ConfigureAwait(true);
         WatchlistButton.Content = _inList ? "Remove from list" : "Add to list";
     }
 
