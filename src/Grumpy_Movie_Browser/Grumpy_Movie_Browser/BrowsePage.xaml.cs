@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Grumpy_Movie_Browser.Models;
 using Grumpy_Movie_Browser.Services;
@@ -19,7 +20,7 @@ namespace Grumpy_Movie_Browser
         private int _totalPages = 1;
         private bool _loading;
         private bool _suppress;
-        private System.Threading.CancellationTokenSource _reloadCts = new System.Threading.CancellationTokenSource();
+        private CancellationTokenSource _reloadCts = new CancellationTokenSource();
         private readonly List<MediaItem> _items = new List<MediaItem>();
 
         private sealed class GenreItem
@@ -39,7 +40,7 @@ namespace Grumpy_Movie_Browser
             InitializeComponent();
         }
 
-        protected override void OnNavigatedTo(Windows.UI.Xaml.Navigation.NavigationEventArgs e)
+        protected override void OnNavigatedTo(NavigationEventArgs e)
         {
             base.OnNavigatedTo(e);
             _mediaType = e.Parameter is MediaType t ? t : default(MediaType);
@@ -87,7 +88,7 @@ namespace Grumpy_Movie_Browser
         private async Task ReloadAsync()
         {
             _reloadCts.Cancel();
-            _reloadCts = new System.Threading.CancellationTokenSource();
+            _reloadCts = new CancellationTokenSource();
             _items.Clear();
             _page = 0;
             _totalPages = 1;
